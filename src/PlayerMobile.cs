@@ -232,6 +232,16 @@ public class PlayerMobile : Player
         return __rewoarded_count;
 
     }
+    public override void reset_rewoarded_count()
+    {
+        PlayerPrefs.SetInt(KEY_REWOARDED_COUNT, 1);
+        PlayerPrefs.Save();
+    }
+    public override void reset_days_not_use_all_rewarded()
+    {
+        PlayerPrefs.SetInt(KEY_DAYS_NOT_USE_ALL_REWOARDED, 0);
+        PlayerPrefs.Save();
+    }
     public override int update_days_not_use_all_rewarded(int value)
     {
         int days = PlayerPrefs.GetInt(KEY_DAYS_NOT_USE_ALL_REWOARDED);

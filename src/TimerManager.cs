@@ -3,14 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum ETimer
-{
-	bonus,
-	wheel_of_fortune,
-	rewarded,
-	first_purchase
-};
-
 /// <summary>
 /// Holds one TimerInfo per ETimer and polls them. CheckTimers clears enabled before raising
 /// OnTimerExpire, so each start produces at most one expiry event.

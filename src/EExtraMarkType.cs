@@ -1,0 +1,6 @@
+public enum EExtraMarkType
+{
+	wild,
+	bonus,
+	scatter
+}
