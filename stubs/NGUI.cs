@@ -15,11 +15,13 @@ public class UIWidget : MonoBehaviour
     public Color color
     {
         get { return widgetColor; }
-        set
-        {
-            if (widgetColor != value) Debug.Log("[NGUI] " + name + " color " + value);
-            widgetColor = value;
-        }
+        set { Change(ref widgetColor, value, "color"); }
+    }
+
+    protected void Change<T>(ref T field, T value, string what)
+    {
+        if (!Equals(field, value)) Debug.Log("[NGUI] " + name + " " + what + " " + value);
+        field = value;
     }
 }
 
@@ -30,11 +32,7 @@ public class UILabel : UIWidget
     public string text
     {
         get { return labelText; }
-        set
-        {
-            if (labelText != value) Debug.Log("[NGUI] " + name + " text " + value);
-            labelText = value;
-        }
+        set { Change(ref labelText, value, "text"); }
     }
 }
 

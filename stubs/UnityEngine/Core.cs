@@ -70,7 +70,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 
-        internal virtual void CopyFields(Component source, Dictionary<Object, Object> map)
+        internal void CopyFields(Component source, Dictionary<Object, Object> map)
         {
             for (Type type = GetType(); type != typeof(Component); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -173,7 +173,7 @@ namespace UnityEngine
             if (destroyed || gameObject.asset) return;
             bool active = gameObject.activeInHierarchy;
             if (active && !awoken) { awoken = true; Runtime.Send(this, "Awake"); }
-            bool live = active && enabled && !destroyed;
+            bool live = active && enabled;
             if (live && !onEnabled)
             {
                 onEnabled = true;
