@@ -100,9 +100,10 @@ public static class Scene
     public static void Input(string line)
     {
         string[] words = line.Trim().Split(' ', 2);
+        GameObject target = GameObject.Find(words[0]);
         if (words[0] == "key") Runtime.PressKey(System.Enum.Parse<KeyCode>(words[1]));
         else if (words[0] == "pause" || words[0] == "resume") Runtime.Pause(words[0] == "pause");
-        else if (words.Length == 2 && GameObject.Find(words[0]) != null) GameObject.Find(words[0]).SendMessage(words[1]);
-        else System.Console.WriteLine("no active object " + words[0]);
+        else if (target != null && words.Length == 2) target.SendMessage(words[1]);
+        else System.Console.WriteLine("no active object " + words[0] + ", or no message");
     }
 }
