@@ -203,21 +203,20 @@ public class PromoCacher : MonoBehaviour
 			}
 
 			File.WriteAllBytes( PromoController.FullPath + imgName, imgTexture.EncodeToPNG() );
-			
-			www.Dispose();
-			
-			// Only successful downloads reach this decrement, so a failed one keeps the count
-			// above zero.
-			downloadQueue--;
+		}
+		
+		www.Dispose();
+		
+		// A failed download is counted off too, so the others still end the queue.
+		downloadQueue--;
 
-			if(downloadQueue <= 0) 
+		if(downloadQueue <= 0) 
+		{
+			if(PromoCacher.OnPromoReady != null) 
 			{
-				if(PromoCacher.OnPromoReady != null) 
-				{
-					PromoCacher.OnPromoReady();
-				}
-				Destroy(gameObject);
+				PromoCacher.OnPromoReady();
 			}
+			Destroy(gameObject);
 		}
 	}
 

@@ -13,7 +13,7 @@ public class PromoController : MonoBehaviour
 	/// <summary>
 	/// Ends with a separator because callers append file names directly.
 	/// </summary>
-	public static readonly string FullPath = Application.persistentDataPath + Path.DirectorySeparatorChar + "promo" + Path.DirectorySeparatorChar;
+	public static string FullPath { get { return Application.persistentDataPath + Path.DirectorySeparatorChar + "promo" + Path.DirectorySeparatorChar; } }
 	public static readonly string Extension = ".data";
 	public static readonly string TIMER_KEY = "PromoTimer";
 	public static readonly string REQUEST_SIZE_KEY = "PromoRequestSize";

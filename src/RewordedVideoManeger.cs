@@ -22,10 +22,10 @@ public class RewordedVideoManeger : MonoBehaviour {
     private static List<AdsRate.Advertisers> remainingAdvertisers = new List<AdsRate.Advertisers>();
 
     /// <summary>
-    /// Read once when the class loads. It stays "{}" when nothing is stored, which selects the
+    /// Read once, at the first Awake. It stays "{}" when nothing is stored, which selects the
     /// uniform random pick in on_rewarded_button.
     /// </summary>
-    private static JSON rewardedVideoAds = new JSON(PlayerPrefs.GetString(Player.REWARDED_VIDEO_ADS, "{}"));
+    private static JSON rewardedVideoAds;
 
     public GameObject rewardedActive, rewardedNotActive;
 
@@ -46,6 +46,7 @@ public class RewordedVideoManeger : MonoBehaviour {
 	}
 	
 	void Awake(){
+        if (rewardedVideoAds == null) rewardedVideoAds = new JSON(PlayerPrefs.GetString(Player.REWARDED_VIDEO_ADS, "{}"));
         TimerManager.OnTimerExpire += OnTimerExpire;
 	}
 	
@@ -122,7 +123,7 @@ public class RewordedVideoManeger : MonoBehaviour {
     /// </summary>
     IEnumerator UnityAdsIsReady()
     {
-        while (!Advertisement.isReady())
+        while (!Advertisement.IsReady("rewardedZone"))
         {
             yield return null;
         }
@@ -258,7 +259,7 @@ public class RewordedVideoManeger : MonoBehaviour {
 		Debug.LogWarning("############### ChartBoost onCacheRewardedVideo");
 		if(!remainingAdvertisers.Contains(AdsRate.Advertisers.Chartboost)){
 			remainingAdvertisers.Add(AdsRate.Advertisers.Chartboost);
-            SetBtnEnable(true);
+            SetBtnEnable(World.player.get_next_reworded_time() <= DateTime.Now);
 		}
     }
 
@@ -373,10 +374,13 @@ public class RewordedVideoManeger : MonoBehaviour {
 			
 			
 	        // If the chosen network is not listed, the goto chain tries the next one and loops
-	        // back to Chartboost. It ends because the list was checked as non-empty above and only
-	        // these six values are ever added.
+	        // back to Chartboost; a pick with no case here starts it at Chartboost. It ends because
+	        // the list was checked as non-empty above and only these six values are ever added.
 	        switch (result)
 	        {
+	            default:
+	                goto case AdsRate.Advertisers.Chartboost;
+
 	            case AdsRate.Advertisers.Chartboost:
 	                if (remainingAdvertisers.Contains(AdsRate.Advertisers.Chartboost))
 	                {

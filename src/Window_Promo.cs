@@ -80,8 +80,8 @@ public class Window_Promo : WindowBase
             grid.maxPerLine = 3;
 
             ButtonRight.SetActive(true);
-            // Example: 30 files give 30 / 12 + 1 = 3 pages.
-            pageLength = imagePaths.ToArray().Length / iconsPerPage + 1;
+            // Rounded up: 30 files give 3 pages, 24 give 2.
+            pageLength = (imagePaths.ToArray().Length + iconsPerPage - 1) / iconsPerPage;
             // The loops and index assume 12 icons per page in 4 columns of 3. With vertical
             // arrangement every 3 clones form a column, so column j holds files j, j+4, j+8 and
             // each row reads left to right.

@@ -77,14 +77,14 @@ public class PromoTests
     }
 
     [Fact]
-    public void A_name_that_would_leave_the_folder_is_skipped_and_the_preferences_can_ask_for_an_interstitial()
+    public void A_name_that_would_leave_the_folder_or_a_failed_image_is_skipped_and_the_preferences_can_ask_for_an_interstitial()
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
         Directory.CreateDirectory(Path.Combine(folder, "img"));
         File.Copy(Path.Combine(AppContext.BaseDirectory, "img", "blank.png"), Path.Combine(folder, "img", "blank.png"));
         string promo = "{{\"promo\":{{\"name\":\"{0}\",\"img\":\"http://otherapps.example/img/blank.png\",\"url\":\"market://x\",\"new\":false}}}}";
         File.WriteAllText(Path.Combine(folder, "promos.json"),
-            "{\"promos\":[" + string.Format(promo, "/../../escape") + "," + string.Format(promo, "Kept") + "],\"preferences\":{\"interstitial_on_open\":true,\"lobby_interstitial\":2,\"video_ads\":{\"adcolony_rate\":100}}}");
+            "{\"promos\":[" + string.Format(promo, "/../../escape") + "," + string.Format(promo, "Kept") + "," + string.Format(promo, "Lost").Replace("blank", "missing") + "],\"preferences\":{\"interstitial_on_open\":true,\"lobby_interstitial\":2,\"video_ads\":{\"adcolony_rate\":100}}}");
         WebApplication server = Serve(folder);
         try
         {
@@ -98,6 +98,7 @@ public class PromoTests
         Assert.Equal(new[] { "2__Kept.data" }, Cached());
         Assert.False(File.Exists(Path.GetFullPath(PromoController.FullPath + "1__/../../escape.data")));
         Assert.NotNull(GameObject.Find("button_promo"));
+        Assert.Null(GameObject.Find("Temp promo cacher"));
         Assert.True(Game.Logged("[AdColony] ShowVideoAd"));
     }
 

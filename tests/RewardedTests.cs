@@ -35,6 +35,13 @@ public class RewardedTests
         Assert.False(ButtonOn());
         Assert.InRange(World.player.get_next_reworded_time() - DateTime.Now, TimeSpan.FromHours(23.9), TimeSpan.FromHours(24));
 
+        // A Chartboost video cached during the wait leaves the button off too.
+        Game.Static<List<AdsRate.Advertisers>>(typeof(RewordedVideoManeger), "remainingAdvertisers").Remove(AdsRate.Advertisers.Chartboost);
+        Game.Input("lobby on_button_play");
+        Game.Input("key Escape");
+        Assert.True(Game.Logged("ChartBoost onCacheRewardedVideo"));
+        Assert.False(ButtonOn());
+
         World.player.init_reworded_time();
         Scene.Settle();
 

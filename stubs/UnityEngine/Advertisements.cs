@@ -21,8 +21,6 @@ namespace UnityEngine.Advertisements
             Runtime.Later(() => ready = true);
         }
 
-        public static bool isReady() { return ready; }
-
         public static bool IsReady(string zoneId) { return ready; }
 
         public static void Show(string zoneId, ShowOptions options)
