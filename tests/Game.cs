@@ -24,7 +24,6 @@ static class Game
         // The ad settings are read once per run; this run starts with none stored.
         PlayerPrefs.DeleteAll();
         RuntimeHelpers.RunClassConstructor(typeof(SpinCounter).TypeHandle);
-        RuntimeHelpers.RunClassConstructor(typeof(RewordedVideoManeger).TypeHandle);
     }
 
     /// <summary>A new start of the app; fresh clears the saved profile first.</summary>
