@@ -21,11 +21,8 @@ public class PromoCacher : MonoBehaviour
 	}
 
 	IEnumerator WebRequest(){
-		string platform = string.Empty;
-		string package = string.Empty;
-
-		platform = "Android";
-		package = NotificationUtils.getPackageName();
+		string platform = "Android";
+		string package = NotificationUtils.getPackageName();
 		
 		string url =  baseUrl + "?platform=" + platform + "&package=" + package + "&ad_type=apps_list";
 		
@@ -52,7 +49,6 @@ public class PromoCacher : MonoBehaviour
 		}
 
 		w.Dispose();
-		w = null;
 
 		yield return 0;
 
@@ -82,8 +78,8 @@ public class PromoCacher : MonoBehaviour
 		var prefs = jsRoot.ToJSON("preferences");
 
 		var ad_every_spin = prefs.ToInt("spin_ad");
-		var interstitial_on_open = prefs.ToInt("lobby_interstitial");
-		var lobby_interstitial_on_lobby_open = prefs.ToBoolean("interstitial_on_open");
+		var lobby_interstitial = prefs.ToInt("lobby_interstitial");
+		var interstitial_on_open = prefs.ToBoolean("interstitial_on_open");
 		var lobby_interstitial_chance = prefs.ToInt("lobby_interstitial_chance");
 		var static_ads = prefs.ToJSON("static_ads");
 		var video_ads = prefs.ToJSON("video_ads");
@@ -95,7 +91,7 @@ public class PromoCacher : MonoBehaviour
 		PlayerPrefs.SetString(Player.REWARDED_VIDEO_ADS, rewarded_video_ads.serialized);
 
 		PlayerPrefs.SetInt(Player.LOBBY_INTERSTITIAL_CHANCE,lobby_interstitial_chance);
-		PlayerPrefs.SetInt(Player.LOBBY_INTERSTITIAL,interstitial_on_open);
+		PlayerPrefs.SetInt(Player.LOBBY_INTERSTITIAL,lobby_interstitial);
 
 		// The cache was already cleared, so an empty list leaves no images and never raises
 		// OnPromoReady.
@@ -133,15 +129,15 @@ public class PromoCacher : MonoBehaviour
 		}
 
 		SetTimer();
-		if(lobby_interstitial_on_lobby_open){
+		if(interstitial_on_open){
 			// Case 1 picks from the static ad rates, and case 2 picks from the video ad rates. An
 			// advertiser with no case shows nothing.
-			switch(interstitial_on_open){
+			switch(lobby_interstitial){
 			case 1:
 				var ar = new AdsRate(static_ads.ToInt("admob_rate"),static_ads.ToInt("applovin_rate"),static_ads.ToInt("chartboost_rate"),static_ads.ToInt("unityads_rate"),static_ads.ToInt("adcolony_rate"),static_ads.ToInt("vungle_rate"),static_ads.ToInt("supersonic_rate"),static_ads.ToInt("other_games_rate"),static_ads.ToInt("direct_ads_rate"));
-				AdsRate.Advertisers adEvery2Spin_AD = ar.GetRandomAdvertiser();
+				AdsRate.Advertisers advertiser = ar.GetRandomAdvertiser();
 				
-				switch(adEvery2Spin_AD){
+				switch(advertiser){
 				case AdsRate.Advertisers.Admob:
 					GoogleAdsHandler.ShowInterstitial();
 					break;
@@ -161,9 +157,9 @@ public class PromoCacher : MonoBehaviour
 				break;
 			case 2:
 				ar = new AdsRate(video_ads.ToInt("admob_rate"),video_ads.ToInt("applovin_rate"),video_ads.ToInt("chartboost_rate"),video_ads.ToInt("unityads_rate"),video_ads.ToInt("adcolony_rate"),video_ads.ToInt("vungle_rate"),video_ads.ToInt("supersonic_rate"),video_ads.ToInt("other_games_rate"),video_ads.ToInt("direct_ads_rate"));
-				adEvery2Spin_AD = ar.GetRandomAdvertiser();
+				advertiser = ar.GetRandomAdvertiser();
 				
-				switch(adEvery2Spin_AD){
+				switch(advertiser){
 				case AdsRate.Advertisers.Chartboost:
 					CBInPlay ip = Chartboost.getInPlay (CBLocation.Default);
 					ip.show();
