@@ -179,10 +179,10 @@ public class RewordedVideoManeger : MonoBehaviour {
 		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
 		
-		AndroidJavaClass up2 = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
-		AndroidJavaObject contentResolver = up2.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", currentActivity);
+		AndroidJavaClass advertisingIdClient = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
+		AndroidJavaObject adInfo = advertisingIdClient.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", currentActivity);
 		
-		 return contentResolver.Call<string>("getId").ToString();
+		 return adInfo.Call<string>("getId");
 	}
 
 	#region AppLovin

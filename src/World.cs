@@ -117,9 +117,9 @@ public class World : MonoBehaviour
 		{
 			// Unlike the objects below, this one has no Find-by-name check, so each call creates
 			// another Chartboost object.
-			GameObject charboost_gameobject = new GameObject("Chartboost");
-			charboost_gameobject.AddComponent<Chartboost>();
-			DontDestroyOnLoad(charboost_gameobject);
+			GameObject chartboost_gameobject = new GameObject("Chartboost");
+			chartboost_gameobject.AddComponent<Chartboost>();
+			DontDestroyOnLoad(chartboost_gameobject);
 
 			Chartboost.cacheInterstitial (CBLocation.Default);
 			Chartboost.cacheInPlay(CBLocation.Default);
@@ -193,7 +193,7 @@ public class World : MonoBehaviour
 		AndroidJavaClass advertisingIdClient = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
 		AndroidJavaObject adInfo = advertisingIdClient.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", currentActivity);
 		
-		return adInfo.Call<string>("getId").ToString();
+		return adInfo.Call<string>("getId");
 	}
 	
     public void Initialize() 
