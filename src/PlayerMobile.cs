@@ -212,24 +212,23 @@ public class PlayerMobile : Player
     {
         // A missing key reads as 0.
         float old_money = PlayerPrefs.GetFloat(KEY_MONETS);
-        float _monets = old_money + value;
-        PlayerPrefs.SetFloat(KEY_MONETS, _monets);
+        float money = old_money + value;
+        PlayerPrefs.SetFloat(KEY_MONETS, money);
         PlayerPrefs.Save();
         // The state event fires before the money event. Both happen after the new balance is
         // saved.
         PlayerStateChanged();
-        MoneyChanged(old_money, _monets);
-        return _monets;
+        MoneyChanged(old_money, money);
+        return money;
 
     }
     public override int update_rewoarded_count()
     {
         // Stores and returns the incremented count, e.g. 1 becomes 2.
-        int _rewoarded_count = PlayerPrefs.GetInt(KEY_REWOARDED_COUNT);
-        int __rewoarded_count = ++_rewoarded_count;
-        PlayerPrefs.SetInt(KEY_REWOARDED_COUNT, __rewoarded_count);
+        int rewoarded_count = PlayerPrefs.GetInt(KEY_REWOARDED_COUNT) + 1;
+        PlayerPrefs.SetInt(KEY_REWOARDED_COUNT, rewoarded_count);
         PlayerPrefs.Save();
-        return __rewoarded_count;
+        return rewoarded_count;
 
     }
     public override void reset_rewoarded_count()
@@ -244,12 +243,11 @@ public class PlayerMobile : Player
     }
     public override int update_days_not_use_all_rewarded(int value)
     {
-        int days = PlayerPrefs.GetInt(KEY_DAYS_NOT_USE_ALL_REWOARDED);
-        int _days = days + value;
+        int days = PlayerPrefs.GetInt(KEY_DAYS_NOT_USE_ALL_REWOARDED) + value;
 
-        PlayerPrefs.SetInt(KEY_DAYS_NOT_USE_ALL_REWOARDED, _days);
+        PlayerPrefs.SetInt(KEY_DAYS_NOT_USE_ALL_REWOARDED, days);
         PlayerPrefs.Save();
-        return _days;
+        return days;
 
     }
 
@@ -278,12 +276,12 @@ public class PlayerMobile : Player
 
     public override float update_experience(float value)
     {
-        float _exp = PlayerPrefs.GetFloat (KEY_EXPERIENCE);
-        float exp = _exp + value;
+        float old_exp = PlayerPrefs.GetFloat (KEY_EXPERIENCE);
+        float exp = old_exp + value;
         PlayerPrefs.SetFloat (KEY_EXPERIENCE, exp);
         PlayerPrefs.Save ();
 
-        ExperienceChanged(_exp, exp);
+        ExperienceChanged(old_exp, exp);
 
         return exp;
     }
