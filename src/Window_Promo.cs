@@ -72,7 +72,7 @@ public class Window_Promo : WindowBase
 
         var imagePaths = Directory.GetFiles(PromoController.FullPath).Where(x => x.EndsWith(PromoController.Extension)).ToArray();
 
-        iconsAmount = imagePaths.ToArray().Length;
+        iconsAmount = imagePaths.Length;
 
         if (iconsAmount > iconsPerPage)
         {
@@ -81,7 +81,7 @@ public class Window_Promo : WindowBase
 
             ButtonRight.SetActive(true);
             // Rounded up: 30 files give 3 pages, 24 give 2.
-            pageLength = (imagePaths.ToArray().Length + iconsPerPage - 1) / iconsPerPage;
+            pageLength = (imagePaths.Length + iconsPerPage - 1) / iconsPerPage;
             // The loops and index assume 12 icons per page in 4 columns of 3. With vertical
             // arrangement every 3 clones form a column, so column j holds files j, j+4, j+8 and
             // each row reads left to right.
@@ -183,8 +183,7 @@ public class Window_Promo : WindowBase
         // Maps the 0..1 scroll position to a page index. Example: 3 pages at 0.6 gives 1.2,
         // rounded to page 1.
         var currCount = DraggablePanel.GetComponent<UIDraggablePanel>().VerticalPosition() * (pageLength - 1);
-        var curr = Math.Round(currCount);
-        currentPage = (int)curr;
+        currentPage = (int)Math.Round(currCount);
 
         if (currentPage == 0)
         {
