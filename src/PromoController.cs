@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 
 [System.Reflection.ObfuscationAttribute(Exclude = true)]
 public class PromoController : MonoBehaviour

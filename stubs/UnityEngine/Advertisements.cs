@@ -30,9 +30,3 @@ namespace UnityEngine.Advertisements
         }
     }
 }
-
-namespace UnityEngine.UI
-{
-    /// <summary>Unity's UI text; the scripts only import the namespace.</summary>
-    public class Text : Behaviour { }
-}
